@@ -102,7 +102,7 @@ namespace Melvera.NDoctor.Statistics.Components {
 			var query = Repository.Statistics
 				.GroupBy(a => string.Format("{0}.{1}", a.TargetTypeName, a.MethodName))
 				.Select(g => new Tuple<string, double>(g.Key, g.Count()));
-			return new List<Tuple<string, double>>(query.OrderBy(e => e.Item2)).ToList();
+			return new List<Tuple<string, double>>(query.OrderBy(e => e.Item2));
 		}
 
 		public IEnumerable<Tuple<string, double>> GetVersionDistribution() {
